@@ -1,0 +1,13 @@
+using System;
+using System.Windows.Forms;
+
+namespace Finite_Automata_Builder {
+    internal static class Program {
+        [STAThread]
+        private static void Main() {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new MainForm());
+        }
+    }
+}
