@@ -206,8 +206,10 @@ namespace Finite_Automata_Builder.Converter
       {
         int indexParent = GetGroup(pseudoStateList, transition.Parent);
         int indexChild  = GetGroup(pseudoStateList, transition.Child);
-        // Every old transition is copied, so equivalent states give repeated edges between the
-        // same new states.
+        // Equivalent states give the same edge between the same new states; it is kept once.
+        if (transitionList.Any(old => old.Parent == stateList[indexParent] && old.Child == stateList[indexChild]
+                                   && old.TransitionText.Text == transition.TransitionText.Text))
+          continue;
         Transition newTransition = new Transition(stateList[indexParent], stateList[indexChild], transition.TransitionText);
 
         transitionList.Add(newTransition);

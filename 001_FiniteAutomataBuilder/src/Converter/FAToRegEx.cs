@@ -141,7 +141,9 @@ namespace Finite_Automata_Builder.Converter
                                                          transition.Child  == state).ToList();
       foreach (var transition in localList)
       {
-        text += transition.TransitionText.Text + '|';
+        // A loop of free transitions only adds nothing to the language, so it is dropped.
+        if (RemoveFreeTransitions(transition) != Converter.FreeTransitionString)
+          text += transition.TransitionText.Text + '|';
         transitionList.Remove(transition);
       }
 
