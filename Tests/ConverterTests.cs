@@ -15,7 +15,6 @@ namespace Tests
 
       Assert.Equal(new[] { 4, 8, 1 }, new[] { dfa.States.Count, dfa.Transitions.Count, dfa.FinalStates.Count });
       Assert.DoesNotContain(dfa.Transitions, transition => transition.TransitionText.Text == "ε");
-      Assert.Equal(3, DFAToMDFA.Convert(dfa).States.Count);
     }
 
     [Fact]

@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -6,7 +5,6 @@ using Finite_Automata_Builder;
 using Finite_Automata_Builder.Converter;
 using Finite_Automata_Builder.Drawer;
 using Finite_Automata_Builder.Exceptions;
-using Finite_Automata_Builder.Finite_Automata;
 using Xunit;
 
 namespace Tests {
