@@ -27,6 +27,11 @@ namespace Tests
 			Assert.Equal("E(E(E(a)+a)+a)", Show(grammar.Parser.Parse("a+a+a").StartNode));
 			Assert.Null(grammar.Parser.Parse("a+"));
 			Assert.Null(grammar.Parser.Parse("a-a"));
+
+			// B follows A, so A->a reduces on FIRST(B) = b alone and does not clash with S->aa.
+			grammar = new Grammar(Rules("Z->S", "S->AB", "S->aa", "A->a", "B->b"));
+			Assert.Equal("S(A(a)B(b))", Show(grammar.Parser.Parse("ab").StartNode));
+			Assert.Equal("S(aa)", Show(grammar.Parser.Parse("aa").StartNode));
 		}
 
 		[Fact]

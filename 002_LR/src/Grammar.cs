@@ -71,7 +71,7 @@ namespace LR
 
 					if (!startRule.GetNextPointerCharacter().Terminal)
 					{
-						var newFirstList = First();
+						var newFirstList = First(startRule.GetNextPointerCharacter());
 
 						foreach (var newFirstCharacter in newFirstList)
 						{
@@ -128,15 +128,19 @@ namespace LR
 		}
 
 		/// <summary>
-		/// Returns each distinct terminal that starts some rule body.
+		/// Returns each distinct terminal that starts a word of the nonterminal, through the
+		/// nonterminals that start its rule bodies. Rule bodies are never empty.
 		/// </summary>
-		private List<Character> First()
+		private List<Character> First(Character nonterminal)
 		{
 			var list = new List<Character>();
-			foreach (var first in Rules.Select(rule => rule.Transformation[0]).Where(first => first.Terminal && !list.Contains(first)))
-			{
-				list.Add(first);
-			}
+			var nonterminals = new List<Character> { nonterminal };
+			for (var i = 0; i < nonterminals.Count; i++)
+				foreach (var first in Rules.Where(rule => rule.Nonterminal.Equals(nonterminals[i])).Select(rule => rule.Transformation[0]))
+				{
+					var firstList = first.Terminal ? list : nonterminals;
+					if (!firstList.Contains(first)) firstList.Add(first);
+				}
 			return list;
 		}
 	}
