@@ -20,6 +20,7 @@ namespace Tests
         public void ParseExtendedJoinsLettersIntoSymbols()
         {
             Assert.Equal(".(ab,|(cd,*(e)))", Show(RegEx.TransformExtendedTree(RegEx.ParseExtended("ab.(cd|e*)")).StartNode));
+            Assert.Equal(".(a,|(b,c))", Show(RegEx.TransformExtendedTree(RegEx.ParseExtended("a(b|c)")).StartNode));
         }
 
         [Theory]

@@ -208,11 +208,14 @@ namespace Finite_Automata_Builder.RegEx
                 return new ExtendedNode(oldNode.Character.Chr.ToString(CultureInfo.InvariantCulture), null);
 
             // A 'D' inner node here comes only from D->cD, so its two parts are joined into a
-            // single symbol, e.g. 'a' with "bc" gives "abc".
+            // single symbol, e.g. 'a' with "bc" gives "abc"; a group with an operator, as in
+            // "a(b|c)", is concatenated to the letter instead.
             if (oldNode.Character.Chr == 'D')
             {
                 var firstChild = ReplaceExtendedNode(oldNode.Children[0]);
                 var secondChild = ReplaceExtendedNode(oldNode.Children[1]);
+                if (secondChild.Children != null)
+                    return new ExtendedNode(".", new List<ExtendedNode> { firstChild, secondChild });
                 return new ExtendedNode(firstChild.Value + secondChild.Value, null);
             }
 
