@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Finite_Automata_Builder;
 using Finite_Automata_Builder.Converter;
+using Finite_Automata_Builder.Finite_Automata;
 using Xunit;
 
 namespace Tests
@@ -51,6 +53,14 @@ namespace Tests
                        Regex.IsMatch(word, "^(" + result.Replace("ε", "") + ")$"));
         words = words.SelectMany(word => new[] { word + "a", word + "b" }).ToArray();
       }
+    }
+
+    [Fact]
+    public void FAToRegExOfNoFinalStateIsEmpty()
+    {
+      var nfa = MainForm.BuildNFA("a.b", false);
+
+      Assert.Equal("", FAToRegEx.Convert(new FiniteAutomaton(nfa.States, nfa.Transitions, nfa.InitialState, new List<State>())));
     }
   }
 }

@@ -99,8 +99,8 @@ namespace Finite_Automata_Builder.Converter
       string result = transitionList.Aggregate("", (current, transition) => current + 
                                                                            transition
                                                                            + '|');
-      // Drops the trailing '|'; an empty list would make Substring fail.
-      return result.Substring(0, result.Length - 1);
+      // Drops the trailing '|'; with no final state reached no edge is left, and the result is empty.
+      return result == "" ? result : result.Substring(0, result.Length - 1);
     }
 
     // Удаляет пустые переходы.
