@@ -103,6 +103,7 @@ namespace LR.Parser
 					var number = int.Parse(line.Substring(1, line.Length - 1));
 					cellSet[i, j] = new Cell(number, isShift);
 				}
+			swread.Close();
 		}
 
 		/// <summary>
