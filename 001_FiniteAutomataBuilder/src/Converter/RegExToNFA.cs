@@ -21,7 +21,7 @@ namespace Finite_Automata_Builder.Converter {
                 case ".":
                     first = NodeToNFA(node.Children[0]);
                     second = NodeToNFA(node.Children[1]);
-                    return MakeUnionAutomaton(first, second);
+                    return MakeConcatenationAutomaton(first, second);
                 case "*":
                     var automaton = NodeToNFA(node.Children[0]);
                     return MakeCycleAutomaton(automaton);
@@ -42,7 +42,7 @@ namespace Finite_Automata_Builder.Converter {
         private static FiniteAutomaton MakeChoiceAutomaton(FiniteAutomaton first, FiniteAutomaton second) {
             var state0 = new State(0);
             var state1 = new State(1);
-            var epsilon = new Edge("ε");
+            var epsilon = new Edge(Converter.FreeTransitionString);
             var states = new List<State> { state0, state1 };
             states.AddRange(first.States);
             states.AddRange(second.States);
@@ -62,7 +62,7 @@ namespace Finite_Automata_Builder.Converter {
         /// the first. Its outgoing moves are re-rooted there and it is then dropped. This relies on
         /// no transition entering a start state, which holds for every fragment built here.
         /// </summary>
-        private static FiniteAutomaton MakeUnionAutomaton(FiniteAutomaton first, FiniteAutomaton second) {
+        private static FiniteAutomaton MakeConcatenationAutomaton(FiniteAutomaton first, FiniteAutomaton second) {
             var initialState = first.InitialState;
             var finalState = second.FinalStates[0];
             var states = new List<State>();
@@ -85,7 +85,7 @@ namespace Finite_Automata_Builder.Converter {
         private static FiniteAutomaton MakeCycleAutomaton(FiniteAutomaton automaton) {
             var state0 = new State(0);
             var state1 = new State(1);
-            var epsilon = new Edge("ε");
+            var epsilon = new Edge(Converter.FreeTransitionString);
             var states = new List<State> { state0, state1 };
             states.AddRange(automaton.States);
             var transition0 = new Transition(state0, automaton.InitialState, epsilon);
