@@ -54,8 +54,8 @@ namespace Finite_Automata_Builder.Drawer {
 
             // A 10 pixel margin beyond the scaled extent. At the default Multiplier of 70, an
             // extent of 4 gives 290 pixels.
-            var x = 10 + Multiplier * _endPoint.X;
-            var y = 10 + Multiplier * _endPoint.Y;
+            var x = AdditionalSpace + Multiplier * _endPoint.X;
+            var y = AdditionalSpace + Multiplier * _endPoint.Y;
             PossiblySwap(ref x, ref y);
             pictureBox.Size = new Size((int) x, (int) y);
 
@@ -170,7 +170,7 @@ namespace Finite_Automata_Builder.Drawer {
                 }
                 e.Graphics.DrawCurve(EdgePen, points);
                 // "_e" in the file stands for the empty move and is shown as ε.
-                var label = edge.Label == "_e" ? "ε" : edge.Label;
+                var label = edge.Label == Converter.Converter.FreeTransitionDecoded ? Converter.Converter.FreeTransitionString : edge.Label;
                 var labelX = Multiplier * edge.LabelPosition.X;
                 var labelY = Multiplier * edge.LabelPosition.Y;
                 PossiblySwap(ref labelX, ref labelY);
@@ -205,7 +205,7 @@ namespace Finite_Automata_Builder.Drawer {
                     if ((cX - aX) * (aX - bX) < 0 || (cY - aY) * (aY - bY) < 0)
                         continue;
                     // Arrow length is 7 pixels at the default Multiplier of 70.
-                    var arrowSize = (float)(Multiplier * ArrowSize);
+                    var arrowSize = Multiplier * ArrowSize;
                     var pointsRange = Geometry.GetArrowPoint(lastPoint, point2, arrowSize);
                     e.Graphics.DrawPolygon(ArrowPen, pointsRange);
                     e.Graphics.FillPolygon(ArrowBrush, pointsRange);
