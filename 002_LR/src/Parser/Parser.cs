@@ -55,45 +55,45 @@ namespace LR.Parser
 			nonterminals = new List<Character>();
 			terminals = new List<Character>();
 
-			var fswrite = File.OpenRead(filePath);
-			var swread = new StreamReader(fswrite);
+			var fsread = File.OpenRead(filePath);
+			var sread = new StreamReader(fsread);
 
 			var line = "";
-			while (line != @"Nonterminals") line = swread.ReadLine();
+			while (line != @"Nonterminals") line = sread.ReadLine();
 			while (line != @"Terminals")
 			{
-				line = swread.ReadLine();
+				line = sread.ReadLine();
 				if (line != null && line != @"Terminals") nonterminals.Add(new Character(line[0], false));
 			}
 
 			while (line != @"Set")
 			{
-				line = swread.ReadLine();
+				line = sread.ReadLine();
 				if (line != null && line != @"Set") terminals.Add(new Character(line[0], true));
 			}
 
 			// The cell count after "Set" gives the rows. For example, 40 lines with 2 nonterminals
 			// and 3 terminals give 8 rows.
 			var count = 0;
-			while (!swread.EndOfStream)
+			while (!sread.EndOfStream)
 			{
-				line = swread.ReadLine();
+				line = sread.ReadLine();
 				count++;
 			}
 
-			var h = count / (nonterminals.Count + terminals.Count);
-			cellSet = new Cell[h, nonterminals.Count + terminals.Count];
+			var rowCount = count / (nonterminals.Count + terminals.Count);
+			cellSet = new Cell[rowCount, nonterminals.Count + terminals.Count];
 
 			// Reopens the file to start again from the "Set" section.
-			fswrite.Close();
-			fswrite = File.OpenRead(filePath);
-			swread = new StreamReader(fswrite);
+			fsread.Close();
+			fsread = File.OpenRead(filePath);
+			sread = new StreamReader(fsread);
 
-			while (line != @"Set") line = swread.ReadLine();
+			while (line != @"Set") line = sread.ReadLine();
 			for (var i = 0; i < cellSet.GetLength(0); i++)
 				for (var j = 0; j < cellSet.GetLength(1); j++)
 				{
-					line = swread.ReadLine();
+					line = sread.ReadLine();
 					// A "null" line leaves the cell empty, which Parse treats as an error.
 					if (line == null || line == "null") continue;
 					var literal = line[0];
@@ -103,7 +103,7 @@ namespace LR.Parser
 					var number = int.Parse(line.Substring(1, line.Length - 1));
 					cellSet[i, j] = new Cell(number, isShift);
 				}
-			swread.Close();
+			sread.Close();
 		}
 
 		/// <summary>
@@ -117,17 +117,11 @@ namespace LR.Parser
 
 			swrite.WriteLine(@"Nonterminals");
 			foreach (var character in ParsingTable.Nonterminals)
-			{
-				var character1 = character;
-				swrite.WriteLine(character1.Chr);
-			}
+				swrite.WriteLine(character.Chr);
 
 			swrite.WriteLine(@"Terminals");
 			foreach (var character in ParsingTable.Terminals)
-			{
-				var character1 = character;
-				swrite.WriteLine(character1.Chr);
-			}
+				swrite.WriteLine(character.Chr);
 
 			swrite.WriteLine(@"Set");
 			var set = ParsingTable.Set;
@@ -184,25 +178,22 @@ namespace LR.Parser
 					for (var i = 0; i < reduceRule.Transformation.Count; i++)
 						stateStack.Pop();
 
-					var state2 = stateStack.Peek();
+					var uncoveredState = stateStack.Peek();
 					var nonterminal = reduceRule.Nonterminal;
 
 					// Goto columns follow all terminal columns.
 					var nonterminalIndex = ParsingTable.Terminals.Count +
 						ParsingTable.Nonterminals.IndexOf(nonterminal);
-					var cell2 = ParsingTable.Set[state2, nonterminalIndex];
-					var state3 = cell2.Number;
-					stateStack.Push(state3);
+					var gotoCell = ParsingTable.Set[uncoveredState, nonterminalIndex];
+					stateStack.Push(gotoCell.Number);
 
 					_nodes.Push(BuildNode(reduceRule));
 				}
 				else
 				{
-					var state2 = cell.Number;
-
 					charIndex++;
 
-					stateStack.Push(state2);
+					stateStack.Push(cell.Number);
 				}
 			}
 			return new Tree(_nodes.Peek());
@@ -218,16 +209,9 @@ namespace LR.Parser
 			for (var i = rule.Transformation.Count - 1; i >= 0; i--)
 			{
 				if (rule.Transformation[i].Terminal)
-				{
-					var character = rule.Transformation[i];
-					var node = new Node(character, null);
-					children.Add(node);
-				}
+					children.Add(new Node(rule.Transformation[i], null));
 				else
-				{
-					var node = _nodes.Pop();
-					children.Add(node);
-				}
+					children.Add(_nodes.Pop());
 			}
 			children.Reverse();
 
