@@ -62,8 +62,7 @@ namespace LR
 					// item's lookahead.
 					if (startRule.Pointer == startRule.Transformation.Count - 1)
 					{
-						var prevLookahead = startRule.Lookahead;
-						var newRule = new PointerRule(rule, prevLookahead);
+						var newRule = new PointerRule(rule, startRule.Lookahead);
 
 						if (!_closureRules.Contains(newRule)) Closure(newRule);
 						continue;
@@ -94,11 +93,11 @@ namespace LR
 			States.Add(state);
 
 			var transitions = new List<Character>();
-			foreach (var _rule in state.RuleSet)
+			foreach (var rule in state.RuleSet)
 			{
-				if (_rule.Pointer >= _rule.Transformation.Count) continue;
-				if (!transitions.Contains(_rule.GetPointerCharacter()))
-					transitions.Add(_rule.GetPointerCharacter());
+				if (rule.Pointer >= rule.Transformation.Count) continue;
+				if (!transitions.Contains(rule.GetPointerCharacter()))
+					transitions.Add(rule.GetPointerCharacter());
 			}
 
 			foreach (var chr in transitions)

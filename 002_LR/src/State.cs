@@ -14,8 +14,7 @@ namespace LR
 		public State(List<PointerRule> ruleSet)
 		{
 			// Copies each item so later changes to the caller's list do not reach this state.
-			var newRuleSet = ruleSet.ConvertAll(rule => new PointerRule(rule, false));
-			RuleSet = newRuleSet;
+			RuleSet = ruleSet.ConvertAll(rule => new PointerRule(rule, false));
 			Transitions = new List<State>();
 		}
 
