@@ -70,12 +70,12 @@ namespace Finite_Automata_Builder.RegEx
             // index 3.
             var rulesCount = (uint)grammarRules.Length;
             var nonterms = new char[rulesCount];
-            var dets = new string[rulesCount];
+            var bodies = new string[rulesCount];
 
             for (uint j = 0; j < rulesCount; j++)
             {
                 nonterms[j] = grammarRules[j][0];
-                dets[j] = grammarRules[j].Substring(3);
+                bodies[j] = grammarRules[j].Substring(3);
             }
             
             var ruleList = new List<Rule>();
@@ -88,23 +88,23 @@ namespace Finite_Automata_Builder.RegEx
 
             // Prepends an augmented start rule from 'χ' to 'A', and it always sits at index 0 of
             // the list.
-            var S = new Nonterminal('χ');
+            var nonterminal = new Nonterminal('χ');
             var chars = new List<Character> { new Character('A', false) };
-            var curRule = new Rule(S, chars);
+            var curRule = new Rule(nonterminal, chars);
             ruleList.Add(curRule);
 
             for (int j = 0; j < rulesCount; j++)
             {
-                S = new Nonterminal(nonterms[j]);
+                nonterminal = new Nonterminal(nonterms[j]);
 
                 var chs = new List<Character>();
-                for (int k = 0; k < dets[j].Length; k++)
+                for (int k = 0; k < bodies[j].Length; k++)
                 {
-                    bool isTerminal = !nonterminalList.Contains(dets[j][k]);
-                    chs.Add(new Character(dets[j][k], isTerminal));
+                    bool isTerminal = !nonterminalList.Contains(bodies[j][k]);
+                    chs.Add(new Character(bodies[j][k], isTerminal));
                 }
                 
-                curRule = new Rule(S, chs);
+                curRule = new Rule(nonterminal, chs);
                 ruleList.Add(curRule);            
             }
 
@@ -221,7 +221,7 @@ namespace Finite_Automata_Builder.RegEx
 
             var ch = oldNode.Children[1].Character;
             var children =
-                oldNode.Children.Where(newNode => oldNode.Children.IndexOf(newNode) != 1)
+                oldNode.Children.Where(oldChild => oldNode.Children.IndexOf(oldChild) != 1)
                     .Select(ReplaceExtendedNode)
                     .ToList();
             return new ExtendedNode(ch.Chr.ToString(CultureInfo.InvariantCulture), children);
