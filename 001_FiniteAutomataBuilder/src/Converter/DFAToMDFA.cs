@@ -75,16 +75,13 @@ namespace Finite_Automata_Builder.Converter
       // one before it.
       List<string> characterList = Converter.GetCharacterList(dfa);
 
-      List<List<State>> localPseudoGroup = pseudoGroup;
       foreach (var character in characterList)
       {
         List<List<State>> removedPseudoGroups = new List<List<State>>();
         List<List<State>> newPseudoGroups     = new List<List<State>>();
 
-        foreach (var localGroup in localPseudoGroup)
+        foreach (var group in pseudoGroup)
         {
-          List<State> group = localGroup;
-
           List<List<State>> tmpPseudoGroup = new List<List<State>>();
           int[] groupIndex                 = new int[group.Count];
           // Создаём список индексов групп, в которые переходят состояния локальной группы по определённой букве.
@@ -144,10 +141,9 @@ namespace Finite_Automata_Builder.Converter
 
         foreach (var removedGroup in removedPseudoGroups)
         {
-          List<State> group = removedGroup;
-          localPseudoGroup.Remove(group);
+          pseudoGroup.Remove(removedGroup);
         }
-        localPseudoGroup.AddRange(newPseudoGroups);
+        pseudoGroup.AddRange(newPseudoGroups);
       }
 
       return isDivided;
